@@ -39,11 +39,11 @@ namespace CalroVex.TGASchedulingService
 				return;
 			}
 
-			var temp = GetUniqueFileName(ApplicationService.AllUsersInstrumentPath + @"\Sequences\Schedule\" +
+			var filePath = GetUniqueFileName(ApplicationService.AllUsersInstrumentPath + @"\Sequences\Schedule\" +
 										 ItemToSchedule.Name +
 										 SchedulingWeightCalExtension);
-			ItemToSchedule.FilePath = temp;
-			Directory.CreateDirectory(Path.GetDirectoryName(temp));
+			ItemToSchedule.FilePath = filePath;
+			Directory.CreateDirectory(Path.GetDirectoryName(filePath));
 
 			ITGATransducer transducer = InstrumentService.Transducer as ITGATransducer;
 			if (transducer == null)
@@ -58,7 +58,7 @@ namespace CalroVex.TGASchedulingService
 				panCal.AutoWeightParameters.AutoEmptyWeight, panCal.AutoWeightParameters.AutoLowWeight, panCal.AutoWeightParameters.AutoHighWeight);
 
 
-			using (var writer = new BinaryWriter(File.Open(temp, FileMode.Create)))
+			using (var writer = new BinaryWriter(File.Open(filePath, FileMode.Create)))
 			{
 				WeightCalItem.FastWrite(writer, null);
 			}
